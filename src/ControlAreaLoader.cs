@@ -62,7 +62,7 @@ public class ControlAreaLoader : MonoBehaviour, IPointerDownHandler, IPointerUpH
                 print ("<color='pink'>Hint</color>");
                 MatchLoader.Instance.CurrentBall.Shoot (hit.point);
             }
-        } else if (MatchLoader.Instance.CurrentState == MatchLoader.State.PreReady) {
+        } else if (MatchLoader.Instance.CurrentState == MatchLoader.State.SMShooter) {
             // Position unchanged since Down means a tap, which never shoots in this state.
             if (_curPos == pos)
                 return;

@@ -67,7 +67,7 @@ public class ProfileManager : MonoBehaviour {
         // Goals score only in the Normal state, and misses count as saves only in SMKeeper; Post
         // is never awarded here.
         if (isGoal) {
-            if (MatchLoader.Instance.CurrentState == MatchLoader.State.Normal) {
+            if (MatchLoader.Instance.CurrentState == MatchLoader.State.SMShooter) {
                 IncreaseScore(PointType.Goal);
             }
         } else if (MatchLoader.Instance.CurrentState == MatchLoader.State.SMKeeper) {

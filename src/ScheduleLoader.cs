@@ -67,7 +67,7 @@ public class ScheduleLoader : MonoBehaviour
     {
         GameObject obj = Instantiate(PrefabPool.Instance.GroupStage);
         obj.transform.SetParent(Content, false);
-        GroupStageLoader loader = obj.GetComponent<GroupStageLoader>();
+        StageGroupLoader loader = obj.GetComponent<StageGroupLoader>();
         yield return StartCoroutine(loader.IEInit());
         yield return StartCoroutine(loader.IEMoveIn());
         // Polls once per frame until another caller changes _currentState. Only then does this

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Rebuilds the group table from the tournament manager's current group, not from MyGroup.
 /// </summary>
-public class StageGroupLoader : MonoBehaviour {
+public class StageGroupLoader : StageLoader {
 
     public Transform Top;
 

@@ -6,7 +6,6 @@ namespace ServiceManager {
 		public static readonly IAdsManager Instance = new IAdsManager();
 
 		public bool CanShow() {
-			Debug.Log("IAdsManager.CanShow: no ad ready");
 			return false;
 		}
 
@@ -30,7 +29,6 @@ namespace ServiceManager {
 		public static readonly VAdsManager Instance = new VAdsManager();
 
 		public bool CanShow() {
-			Debug.Log("VAdsManager.CanShow: no ad ready");
 			return false;
 		}
 
@@ -57,7 +55,6 @@ namespace ServiceManager {
 		public static readonly IAdmobWrapper Instance = new IAdmobWrapper();
 
 		public bool CanShow() {
-			Debug.Log("IAdmobWrapper.CanShow: no ad ready");
 			return false;
 		}
 
@@ -71,7 +68,6 @@ namespace ServiceManager {
 		public static readonly VUnityAdsWrapper Instance = new VUnityAdsWrapper();
 
 		public bool CanShow(string zoneId) {
-			Debug.Log("VUnityAdsWrapper.CanShow: no ad ready");
 			return false;
 		}
 

@@ -14,7 +14,7 @@ public class AdsManager : MonoBehaviour {
 	private bool isOnStart = true;
 
 	void Awake(){
-		if (FindObjectsOfType(typeof(LoadService)).Length > 1){
+		if (FindObjectsOfType(typeof(CustomServicesLoader)).Length > 1){
 			Destroy(gameObject);
 		}
 		DontDestroyOnLoad(gameObject);
@@ -64,7 +64,7 @@ public class AdsManager : MonoBehaviour {
 
 	void OnApplicationPause(bool pauseStatus){
 		if (pauseStatus){
-			lastOnApplicationPause = Utils.GetCurrentSecondTime();
+			lastOnApplicationPause = AdsUtil.GetCurrentSecondTime();
 		}else{
 			if ((bool)UserData.IsRemoveAds.Value){
 				return;
@@ -77,7 +77,7 @@ public class AdsManager : MonoBehaviour {
 				int minOnBackroundTime = (int)BaseSettings.BackroundMinimumTime.Value;
 				// A minimum of 0 or less turns this off. With 30, a pause at 1000 shows on resume
 				// at 1031 but not at 1030.
-				if (minOnBackroundTime > 0 && Utils.GetCurrentSecondTime() - lastOnApplicationPause > minOnBackroundTime){
+				if (minOnBackroundTime > 0 && AdsUtil.GetCurrentSecondTime() - lastOnApplicationPause > minOnBackroundTime){
 					Debug.Log("OnBackround counted");
 					IAdsManager.Instance.ShowOnStart(null, -1, -1);
 				}else{

@@ -28,6 +28,8 @@ namespace ServiceManager
             LoadDefaultSettings();
             LoadServicesFromPrefab();
             FacebookWrapper.Instance.Init();
+            GameCenter.Instance.Init();
+            IAPManager.Instance.Init();
         }
 
         private void LoadServicesFromPrefab() {

@@ -1,0 +1,25 @@
+using System.Collections;
+using UnityEngine;
+
+namespace ServiceManager{
+public class DataUtil {
+	/// <summary>
+	/// Stores every known setting whose key is in the JSON object; the others keep their values.
+	/// </summary>
+	public static void StoreSettings(string rawSettings){
+		bool success = false;
+		Hashtable data = JSON.JsonDecode(rawSettings, ref success) as Hashtable;
+		if (!success || data == null){
+			Debug.Log("StoreSettings-err: not a JSON object");
+			return;
+		}
+
+		foreach(DataField field in BaseSettings.SettingsField){
+			if (data.ContainsKey(field.Key)){
+				field.Value = data[field.Key];
+			}
+		}
+		AdsUtil.StoreAdSettings(data);
+	}
+}
+}
