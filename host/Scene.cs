@@ -244,10 +244,11 @@ public static class Scene
 		canvas.NextStageBtn = Btn("NextStageBtn", botMenu);
 		canvas.NextStageBtnText = Label("NextStageBtnText", canvas.NextStageBtn.transform);
 		canvas.RetryBtn = Btn("RetryBtn", botMenu);
-		canvas.StarIconAnimation = Anim(Node("StarIcon", botMenu), 0.5f);
-		canvas.Score = Label("Score", botMenu, "0");
-		canvas.CupIconAnimation = Anim(Node("CupIcon", botMenu), 0.5f);
-		canvas.Cup = Label("Cup", botMenu, "0");
+		Transform topBar = Node("TopBar", t).transform;
+		canvas.StarIconAnimation = Anim(Node("StarIcon", topBar), 0.5f);
+		canvas.Score = Label("Score", topBar, "0");
+		canvas.CupIconAnimation = Anim(Node("CupIcon", topBar), 0.5f);
+		canvas.Cup = Label("Cup", topBar, "0");
 
 		canvas.BotMenuInGame = Node("BotMenuInGame", t).transform;
 		canvas.PauseBtn = Btn("PauseBtn", canvas.BotMenuInGame);

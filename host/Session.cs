@@ -165,8 +165,11 @@ public class Session
 		if (Time.timeScale < 0.01f)
 			sb.AppendLine("(paused)");
 		AudioManager audio = AudioManager.Instance;
-		if (audio != null)
+		if (audio != null) {
 			sb.AppendLine("music: " + (audio.MusicSource.isPlaying ? audio.MusicSource.clip.name : "off"));
+			if (audio.SoundSource.clip != null)
+				sb.AppendLine("last sound: " + audio.SoundSource.clip.name);
+		}
 		AddMatch(sb);
 		return sb.ToString();
 	}
@@ -187,7 +190,7 @@ public class Session
 	static void AddMatch(StringBuilder sb) {
 		MatchLoader match = MatchLoader.Instance;
 		Camera cam = CameraManager.Instance == null ? null : CameraManager.Instance.MainCamera;
-		if (match == null || cam == null || match.CurrentBall == null || !match.IsMatchStarted)
+		if (match == null || cam == null || match.CurrentBall == null || !CanvasManager.Instance.BotMenuInGame.gameObject.activeInHierarchy)
 			return;
 		sb.AppendLine("turn: " + (match.CurrentState == MatchLoader.State.SMKeeper ? "keeper" : "shooter"));
 		sb.AppendLine("ball: " + Pixel(cam, match.CurrentBall.transform.position));

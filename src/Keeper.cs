@@ -5,29 +5,28 @@ using UnityEngine;
 /// </summary>
 public class Keeper : MonoBehaviour {
 	public class Level {
-		public int Id;
 		public float MoveSpeed;
 		public bool IsStupid;
 
-		public Level(int id, float moveSpeed, bool isStupid) {
-			Id = id;
+		public Level(float moveSpeed, bool isStupid) {
 			MoveSpeed = moveSpeed;
 			IsStupid = isStupid;
 		}
 	}
 
 	/// <summary>
-	/// 1 to 5 are the opponents, 6 the all-star team and 7 the player's own keeper. KeeperRootMotion
-	/// moves MoveSpeed * 0.2 per second, so level 7 covers 3 m in the 0.3 s a shot flies.
+	/// Levels 1 to 7 in order: 1 to 5 are the opponents, 6 the all-star team and 7 the player's own
+	/// keeper. KeeperRootMotion moves MoveSpeed * 0.2 per second, so level 7 covers 3 m in the 0.3 s
+	/// a shot flies.
 	/// </summary>
 	private static readonly Level[] _levels = new Level[] {
-		new Level(1, 20f, true),
-		new Level(2, 25f, true),
-		new Level(3, 30f, true),
-		new Level(4, 36f, false),
-		new Level(5, 42f, false),
-		new Level(6, 46f, false),
-		new Level(7, 50f, false)
+		new Level(15f, true),
+		new Level(20f, true),
+		new Level(25f, true),
+		new Level(30f, false),
+		new Level(35f, false),
+		new Level(42f, false),
+		new Level(50f, false)
 	};
 
 	private float _deadZone = 0.2f;

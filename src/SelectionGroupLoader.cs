@@ -14,7 +14,7 @@ public class SelectionGroupLoader : MonoBehaviour
 
 	public void Init()
 	{
-		GroupTitle.text = MyGroup.Name;
+		GroupTitle.text = LanguageManager.Instance.SelectedLanguageModel.Group + " " + MyGroup.Name;
 		foreach (Team team in MyGroup.Teams)
 		{
 			GameObject itemObj = Instantiate(PrefabPool.Instance.SelectionGroupItem);
