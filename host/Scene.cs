@@ -324,11 +324,11 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Child 0 is the ball (22 cm), child 1 its shadow.
+	/// Child 0 is the ball (22 cm) on the penalty spot, child 1 its shadow.
 	/// </summary>
 	static GameObject BallPrefab() {
 		GameObject root = Node("BallPrefab", _prefabs, false);
-		GameObject go = Node("Ball", root.transform, Vector3.zero, new Vector3(0.22f, 0.22f, 0.22f));
+		GameObject go = Node("Ball", root.transform, Settings.Vars.BallDefaultPos, new Vector3(0.22f, 0.22f, 0.22f));
 		go.tag = "Ball";
 		Rigidbody body = go.AddComponent<Rigidbody>();
 		go.AddComponent<SphereCollider>();

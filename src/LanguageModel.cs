@@ -32,6 +32,5 @@ public class LanguageModel {
 	public string TournamentOpen { get; set; }
 	public string TournamentLocked { get; set; }
 	public string TournamentNotAvailable { get; set; }
-	public string MsgNotEnoughScore { get; set; }
 	#endregion
 }

@@ -45,10 +45,8 @@ public class TournamentItemLoader : MonoBehaviour
 	/// </summary>
 	void OnClick()
 	{
-		LanguageModel language = LanguageManager.Instance.SelectedLanguageModel;
 		if (!MyTournament.IsAvailable)
 		{
-			PopupUtils.LoadMessage(StateText.text);
 			return;
 		}
 
@@ -61,7 +59,6 @@ public class TournamentItemLoader : MonoBehaviour
 		Profile profile = ProfileManager.Instance.CurProfile;
 		if (profile.Score < MyTournament.RequiredScore)
 		{
-			PopupUtils.LoadMessage(string.Format(language.MsgNotEnoughScore, MyTournament.RequiredScore));
 			return;
 		}
 

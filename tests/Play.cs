@@ -47,8 +47,8 @@ public class Play
 		throw new Exception("never showed '" + text + "':\n" + Screen);
 	}
 
-	public (int x, int y) Where(string what) {
-		Match m = Regex.Match(Screen, what + @": \((-?\d+), (-?\d+)\)");
+	public (int x, int y) Where(string what, string screen = null) {
+		Match m = Regex.Match(screen ?? Screen, what + @": \((-?\d+), (-?\d+)\)");
 		Assert.True(m.Success, what + " is not on the screen:\n" + Screen);
 		return (int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value));
 	}
@@ -64,9 +64,13 @@ public class Play
 		return WaitFor("MatchBtn");
 	}
 
+	/// <summary>
+	/// Drags from the ball to the point as soon as the control area takes it.
+	/// </summary>
 	public void Shoot(int x, int y) {
 		WaitFor("turn: shooter");
 		var ball = Where("ball");
-		Do($"drag {ball.x} {ball.y} {x} {y}");
+		for (int i = 0; i < 100 && Do($"drag {ball.x} {ball.y} {x} {y}").Length > 0; i++)
+			Do("wait 0.1");
 	}
 }
