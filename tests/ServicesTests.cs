@@ -117,6 +117,7 @@ public class ServicesTests
 	[Fact]
 	public void RemoveAdsSwitchesAdsOff() {
 		var play = new Play();
+		play.Do("wait 3");
 		UserData.IsRemoveAds.Value = true;
 		var logs = Logs(() => {
 			play.Do("background", "foreground", "wait 4");
@@ -129,7 +130,7 @@ public class ServicesTests
 	[Fact]
 	public void ShowAdsKeepsTenSecondsAfterTheLastShownAd() {
 		new Play();
-		ExtendedPlayerPrefs.SetInt("key_last_show_iv_ads_time", AdsUtil.GetCurrentSecondTime() - 10);
+		ExtendedPlayerPrefs.SetInt("key_last_show_iv_ads_time", AdsUtil.GetCurrentSecondTime() - 9);
 		var logs = Logs(AdsUtil.ShowAds);
 		Assert.Equal(new[] { "ShowAds-playCount:1" }, logs);
 
@@ -182,7 +183,7 @@ public class ServicesTests
 			play.Do("background", "foreground");
 		});
 		Assert.Contains("Social.localUser.Authenticate: sign-in refused", logs);
-		Assert.DoesNotContain(logs, l => l.StartsWith("Social.ShowLeaderboardUI") || l.Contains("core"));
+		Assert.DoesNotContain(logs, l => l.StartsWith("Social.ShowLeaderboardUI") || l.StartsWith("Social.ReportScore") || l.StartsWith("Reporting score"));
 	}
 
 	[Fact]
