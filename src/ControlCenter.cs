@@ -449,7 +449,7 @@ public class ControlCenter : MonoBehaviour
 
 	public void Resume()
 	{
-		
+		Time.timeScale = _curTimeScale;
 	}
 
 	void Exit()

@@ -39,7 +39,7 @@ public class FacebookWrapper : MonoBehaviour {
         // App activation, the deferred link fetch and event logging run only after the SDK reports
         // it is initialized.
         if (FB.IsInitialized) {
-            
+            FB.ActivateApp();
 
             // Get Deferred App Link data
             FB.Mobile.FetchDeferredAppLinkData(DeepLinkCallback);

@@ -122,9 +122,9 @@ public class NavigationTests
 		play.Do("click SettingsBtn");
 		play.WaitFor("GuideBtn");
 		play.Do("click GuideBtn");
-		string screen = play.WaitFor("GuideText");
+		play.WaitFor("GuideText");
 		play.Do("click CloseBtn", "wait 1");
-		screen = play.Screen;
+		string screen = play.Screen;
 		Assert.DoesNotContain("GuideText", screen);
 		Assert.Contains("MusicBtnText", screen);
 

@@ -16,7 +16,7 @@ public class StartTests
 		play.Do("click euro-2016");
 		Assert.Contains("StartBtn", play.Screen);
 		play.Do("click StartBtn");
-		screen = play.WaitFor("GroupTitle: F");
+		screen = play.WaitFor("GroupTitle: Group F");
 		Assert.Contains("TeamName: France", screen);
 		Assert.DoesNotContain("PlayBtn", screen);
 
