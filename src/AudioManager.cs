@@ -13,7 +13,6 @@ public class AudioManager : MonoBehaviour {
 	public AudioSource MusicSource;
 	public AudioSource SoundSource;
 
-	public float FadeTime = 1f;
 	#endregion
 
 	private AudioClip _musicClip;
@@ -99,33 +98,7 @@ public class AudioManager : MonoBehaviour {
 			return;
 		}
 
-		switch (fadeType) {
-		case AudioPlayer.FadeType.None:
-			SoundSource.PlayOneShot(clip, volume);
-			break;
-		case AudioPlayer.FadeType.FadeIn:
-			StartCoroutine(IEPlayFading(clip, 0, volume));
-			break;
-		case AudioPlayer.FadeType.FadeOut:
-			StartCoroutine(IEPlayFading(clip, volume, 0));
-			break;
-		}
-	}
-
-	/// <summary>
-	/// Counts real time, so a fade also runs while the game is paused.
-	/// </summary>
-	private IEnumerator IEPlayFading(AudioClip clip, float from, float to) {
-		SoundSource.clip = clip;
-		SoundSource.volume = from;
-		SoundSource.Play();
-
-		float elapsed = 0;
-		while (elapsed < FadeTime) {
-			elapsed += Time.unscaledDeltaTime;
-			SoundSource.volume = Mathf.Lerp(from, to, elapsed / FadeTime);
-			yield return null;
-		}
+		SoundSource.PlayOneShot(clip, volume);
 	}
 	#endregion
 }

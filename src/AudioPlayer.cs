@@ -1,10 +1,8 @@
 /// <summary>
-/// How AudioManager brings a sound in: at once, rising from silence, or dying away.
+/// How AudioManager brings a sound in.
 /// </summary>
 public static class AudioPlayer {
 	public enum FadeType {
-		None,
-		FadeIn,
-		FadeOut
+		None
 	}
 }

@@ -67,17 +67,14 @@ public class ServicesTests
 	/// </summary>
 	static List<string> WinTournament(Play play) {
 		var logs = new List<string>();
-		logs.AddRange(Logs(() => {
-			for (int i = 0; i < 60 && !Has(logs, "You are the champion"); i++) {
-				string buttons = play.Screen.Split('\n').First(l => l.StartsWith("buttons:"));
-				foreach (string b in new[] { "MatchBtn", "NextStageBtn", "CloseBtn" })
-					if (buttons.Contains(b)) {
-						logs.AddRange(Logs(() => play.Do("click " + b)));
-						break;
-					}
-				logs.AddRange(Logs(() => play.Do("wait 1")));
-			}
-		}));
+		Action<string> add = logs.Add;
+		Debug.Logged += add;
+		for (int i = 0; i < 60 && !Has(logs, "You are the champion"); i++) {
+			string buttons = play.Screen.Split('\n').First(l => l.StartsWith("buttons:"));
+			string next = new[] { "MatchBtn", "NextStageBtn", "CloseBtn" }.FirstOrDefault(buttons.Contains);
+			play.Do(next == null ? "wait 1" : "click " + next, "wait 1");
+		}
+		Debug.Logged -= add;
 		return logs;
 	}
 
