@@ -37,13 +37,13 @@ public class Session
 		case "screen":
 			return Screen();
 		case "click":
-			result = Click(string.Join(" ", words.Skip(1)));
+			result = Handle(() => Click(string.Join(" ", words.Skip(1))));
 			break;
 		case "drag":
-			result = Pointer(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
+			result = Handle(() => Pointer(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4)));
 			break;
 		case "tap":
-			result = Pointer(Number(words, 1), Number(words, 2), Number(words, 1), Number(words, 2));
+			result = Handle(() => Pointer(Number(words, 1), Number(words, 2), Number(words, 1), Number(words, 2)));
 			break;
 		case "key" when words.Length > 1 && words[1] == "escape":
 			Input.PressKey(KeyCode.Escape);
@@ -115,6 +115,19 @@ public class Session
 			if (t == holder)
 				return true;
 		return false;
+	}
+
+	/// <summary>
+	/// As Unity's event system does, an exception thrown by a handler is logged and play goes on.
+	/// </summary>
+	static string Handle(Func<string> input) {
+		try {
+			return input();
+		}
+		catch (Exception e) {
+			PlayerLoop.ReportException(e);
+			return "";
+		}
 	}
 
 	string Click(string name) {

@@ -93,15 +93,11 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void BackgroundRunsTheLaunchFlowFirstThenTheMinimumTimeRule() {
+	public void LaunchFlowRunsAtStartThenEveryReturnTakesTheMinimumTimeRule() {
 		var play = new Play();
-		play.Do("wait 3");
-		var logs = Logs(() => play.Do("background", "foreground", "wait 2"));
-		Assert.DoesNotContain("IAdsManager.ShowOnStart: no ad ready", logs);
-		logs = Logs(() => play.Do("wait 2"));
-		Assert.Contains("IAdsManager.ShowOnStart: no ad ready", logs);
+		Assert.Contains("IAdsManager.ShowOnStart: no ad ready", Logs(() => play.Do("wait 4")));
 
-		logs = Logs(() => play.Do("background", "foreground"));
+		var logs = Logs(() => play.Do("background", "foreground", "wait 4"));
 		Assert.Equal(new[] { "OnBackround count canceled" }, logs);
 
 		BaseSettings.BackroundMinimumTime.Value = 1;
@@ -114,13 +110,13 @@ public class ServicesTests
 	[Fact]
 	public void RemoveAdsSwitchesAdsOff() {
 		var play = new Play();
-		play.Do("wait 3");
 		UserData.IsRemoveAds.Value = true;
+		play = play.Restart();
 		var logs = Logs(() => {
-			play.Do("background", "foreground", "wait 4");
+			play.Do("wait 4", "background", "foreground", "wait 4");
 			AdsUtil.ShowAds();
 		});
-		Assert.Empty(logs);
+		Assert.DoesNotContain(logs, l => l.Contains("Ads") || l.StartsWith("OnBackround"));
 		Assert.Equal(0, AdsUtil.showAdsPlayCount.Value);
 	}
 

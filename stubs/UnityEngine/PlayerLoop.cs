@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop and its services: one frame step (Start, fixed steps with
+// Stand-in for Unity's player loop and its services: one frame step (Start and OnApplicationPause(false), fixed steps with
 // physics, Update, coroutines, OnAnimatorMove, OnGUI, end-of-frame destroys), Time, Screen, Input,
 // Application, Debug, PlayerPrefs (saved to a file), Resources (files under Resources/ beside the build).
 using System;
@@ -25,7 +25,7 @@ namespace UnityEngine
 
 		public const float FrameTime = 1f / 60f;
 
-		internal static void ReportException(Exception e) {
+		public static void ReportException(Exception e) {
 			Errors.Add(e);
 			Debug.LogError(e.ToString());
 		}
@@ -66,6 +66,7 @@ namespace UnityEngine
 				if (!b._started && !b._destroyed && b.isActiveAndEnabled) {
 					b._started = true;
 					Messages.Send(b, "Start");
+					Messages.Send(b, "OnApplicationPause", false);
 				}
 
 			_fixedAccumulator += scaled;
