@@ -36,25 +36,10 @@ public class DataField {
 			} else if (DefaultValue is float) {
 				ExtendedPlayerPrefs.SetFloat(Key, Convert.ToSingle(value, CultureInfo.InvariantCulture));
 			} else if (DefaultValue is bool) {
-				ExtendedPlayerPrefs.SetInt(Key, ToBool(value) ? 1 : 0);
+				ExtendedPlayerPrefs.SetInt(Key, Convert.ToBoolean(value, CultureInfo.InvariantCulture) ? 1 : 0);
 			} else {
 				ExtendedPlayerPrefs.SetString(Key, Convert.ToString(value, CultureInfo.InvariantCulture));
 			}
 		}
-	}
-
-	/// <summary>
-	/// Accepts "1"/"0" and "true"/"false" as well as bools and numbers.
-	/// </summary>
-	private static bool ToBool(object value) {
-		string text = value as string;
-		if (text != null) {
-			int number;
-			if (int.TryParse(text.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) {
-				return number != 0;
-			}
-			return bool.Parse(text.Trim());
-		}
-		return Convert.ToBoolean(value, CultureInfo.InvariantCulture);
 	}
 }

@@ -92,6 +92,7 @@ public class KeeperTarget : MonoBehaviour {
 	
 	private void GetStupidFactors() {
 		_stupidFactorX = _stupidFactorY = 0;
+		_stupidFactorDirection = 1;
 		if(Keeper.Instance.IsStupid) {
 			_stupidFactorX = Random.Range(-1.5f, 1.5f);
 			_stupidFactorY = Random.Range(0.2f, 1.3f);

@@ -64,7 +64,7 @@ public class ProfileManager : MonoBehaviour {
             return;
         }
 
-        // Goals score only in the Normal state, and misses count as saves only in SMKeeper; Post
+        // Goals score only in SMShooter, and misses count as saves only in SMKeeper; Post
         // is never awarded here.
         if (isGoal) {
             if (MatchLoader.Instance.CurrentState == MatchLoader.State.SMShooter) {

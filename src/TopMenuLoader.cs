@@ -59,13 +59,9 @@ public class TopMenuLoader : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns the new kick count; a full row is cleared before the next mark.
+	/// Returns the new kick count.
 	/// </summary>
 	private int MarkKick(Text[] icons, int kickCount, bool isGoal) {
-		if (kickCount >= icons.Length) {
-			ClearIcons(icons);
-			kickCount = 0;
-		}
 		icons[kickCount].text = isGoal ? Scored : Missed;
 		return kickCount + 1;
 	}

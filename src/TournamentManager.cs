@@ -357,6 +357,8 @@ public class TournamentManager : MonoBehaviour
                         Team temp = MyGroup.Teams[2];
                         MyGroup.Teams[2] = MyGroup.Teams[1];
                         MyGroup.Teams[1] = temp;
+                        MyGroup.Teams[2].IsQualified = false;
+                        _qualifiedTeams[1] = temp;
                     }
                     else
                     {
@@ -501,9 +503,7 @@ public class TournamentManager : MonoBehaviour
 
         if (isSimulated)
         {
-            // The int upper bound of Random.Range is exclusive, so the last SimulatedResult entry
-            // is never chosen.
-            int[] result = Settings.Vars.SimulatedResult[UnityEngine.Random.Range(0, Settings.Vars.SimulatedResult.Count - 1)];
+            int[] result = Settings.Vars.SimulatedResult[UnityEngine.Random.Range(0, Settings.Vars.SimulatedResult.Count)];
             if (teamA.Id == teamId)
             {
                 _curMatch.ScoreA = result[0];
@@ -589,6 +589,7 @@ public class TournamentManager : MonoBehaviour
         superTeam.Name = "Super";
         superTeam.Level = 6;
         superTeam.IsAllStar = true;
+        MyTeam.Reset();
 
         _curMatch = new FootballMatch(MyTeam, superTeam);
     }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -38,19 +37,25 @@ public class MatchTests
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
+	/// <summary>
+	/// The keeper turn: a weak opponent's keeper draws a mirrored dive in the shooter turns, which
+	/// the player's own keeper must not take up. The third hint lies inside the goal.
+	/// </summary>
 	[Fact]
 	public void KeeperDivesWhereTappedOrFollowsTheBallFromTheHint() {
 		Play play = ToMatch();
-		play.Shoot(640, 730);
-		play.WaitFor("hint:");
 		MatchLoader match = MatchLoader.Instance;
-		Assert.False(match.CurrentKeeper.MyBall == match.CurrentBall);
-		play.Do("tap 700 650", "wait 0.5");
-		Assert.True(match.CurrentKeeper.transform.position.x < -1.5f);
-		string screen = play.WaitFor("ResultText:");
-		Assert.True(screen.Contains("ResultText: Saved!") || screen.Contains("ResultText: Missed!"), screen);
+		string screen = "";
+		for (int kick = 1; kick <= 3; kick++) {
+			play.Shoot(640, 730);
+			var mirrored = play.Where("hint", play.WaitFor("hint:"));
+			play.Do($"tap {1920 - mirrored.x} {mirrored.y}", "wait 0.5");
+			Assert.Equal(mirrored.x > 960, match.CurrentKeeper.transform.position.x < 0);
+			screen = play.WaitFor("ResultText:");
+		}
+		Assert.Contains("ResultText: Missed!", screen);
 
-		play.Shoot(640, 730);
+		play.Shoot(1420, 700);
 		var hint = play.Where("hint", play.WaitFor("hint:"));
 		play.Do($"tap {hint.x} {hint.y}");
 		Assert.True(match.CurrentKeeper.MyBall == match.CurrentBall);
@@ -59,49 +64,47 @@ public class MatchTests
 	}
 
 	/// <summary>
-	/// Ends the player's waiting turn as if after the given kicks, with the given score.
+	/// One round as the player plays it: a shot into the goal or wide, then the keeper sent after
+	/// the ball from the hint.
 	/// </summary>
-	static void EndTurn(MatchLoader.State last, int turn, int teamATurn, int teamBTurn, int scoreA, int scoreB) {
-		MatchLoader match = MatchLoader.Instance;
-		FootballMatch footballMatch = ControlCenter.Instance.MyTournamentManager.CurMatch;
-		footballMatch.ScoreA = scoreA;
-		footballMatch.ScoreB = scoreB;
-		foreach (var (name, value) in new (string, object)[] { ("_turn", turn), ("_teamATurn", teamATurn), ("_teamBTurn", teamBTurn), ("_lastState", last), ("_currentState", MatchLoader.State.SMEndTurn) })
-			typeof(MatchLoader).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(match, value);
+	static void Round(Play play, bool score) {
+		play.Shoot(score ? 640 : 1420, score ? 730 : 700);
+		play.WaitFor(score ? "ResultText: Goal!" : "ResultText: Missed!");
+		var hint = play.Where("hint", play.WaitFor("hint:"));
+		play.Do($"tap {hint.x} {hint.y}");
+		play.WaitFor("ResultText: Saved!");
 	}
 
 	[Fact]
 	public void LeadThatCannotBeCaughtWinsEarly() {
 		Play play = ToMatch();
-		play.WaitFor("turn: shooter");
 		FootballMatch match = ControlCenter.Instance.MyTournamentManager.CurMatch;
-		EndTurn(MatchLoader.State.SMKeeper, 3, 3, 3, 2, 0);
-		play.Do("wait 0.5");
-		Assert.Equal(MatchLoader.State.SMShooter, MatchLoader.Instance.CurrentState);
+		Round(play, true);
+		Round(play, true);
+		Assert.Contains("LeftScore: 2", play.WaitFor("turn: shooter"));
 		Assert.False(match.IsFinished);
 
-		EndTurn(MatchLoader.State.SMShooter, 4, 4, 3, 1, 3);
+		Round(play, true);
 		play.WaitFor("MatchBtn");
 		Assert.True(match.IsFinished);
-		Assert.Equal(1, match.TeamB.WinCount);
-		Assert.Equal(1, match.TeamA.LoseCount);
+		Assert.Equal(1, match.TeamA.WinCount);
+		Assert.Equal(1, match.TeamB.LoseCount);
 	}
 
 	[Fact]
 	public void LevelAfterFiveKicksGoesToSuddenDeath() {
 		Play play = ToMatch();
-		play.Shoot(640, 730);
-		play.WaitFor("turn: keeper");
-		play.WaitFor("turn: shooter");
-		Assert.Contains("LeftKick1: O", play.Screen);
 		FootballMatch match = ControlCenter.Instance.MyTournamentManager.CurMatch;
-		EndTurn(MatchLoader.State.SMKeeper, 5, 5, 5, 3, 3);
-		play.Do("wait 0.5");
-		string screen = play.Screen;
-		Assert.Contains("LeftKick1: -", screen);
+		for (int kick = 1; kick <= 5; kick++)
+			Round(play, false);
+		string screen = play.WaitFor("turn: shooter");
+		Assert.Contains("LeftKick5: -", screen);
 		Assert.False(match.IsFinished);
 
-		EndTurn(MatchLoader.State.SMKeeper, 6, 6, 6, 4, 3);
+		play.Shoot(640, 730);
+		Assert.Contains("LeftKick1: O", play.WaitFor("ResultText: Goal!"));
+		var hint = play.Where("hint", play.WaitFor("hint:"));
+		play.Do($"tap {hint.x} {hint.y}");
 		screen = play.WaitFor("MatchBtn");
 		Assert.True(match.IsFinished);
 		Assert.Contains("Points: 3", screen);

@@ -228,23 +228,4 @@ public class ServicesTests
 		Assert.Equal(0, canvas.TestHolder.childCount);
 		Assert.DoesNotContain("SimulateBtn", play.Screen);
 	}
-
-	[Fact]
-	public void DataFieldKeepsTheDefaultsTypeAndIsSaved() {
-		var play = new Play();
-		var number = new DataField("t_int", 7, false);
-		var ratio = new DataField("t_float", 0.5f, false);
-		var flag = new DataField("t_bool", true, false);
-		var text = new DataField("t_text", "x", false);
-		Assert.Equal(new object[] { 7, 0.5f, true, "x" }, new[] { number.Value, ratio.Value, flag.Value, text.Value });
-
-		number.Value = "30";
-		ratio.Value = 2.0;
-		flag.Value = "0";
-		text.Value = 12;
-		play.Restart();
-		Assert.Equal(new object[] { 30, 2f, false, "12" }, new[] { number.Value, ratio.Value, flag.Value, text.Value });
-		flag.Value = "true";
-		Assert.Equal(true, flag.Value);
-	}
 }

@@ -38,6 +38,15 @@ public class TournamentTests
 		throw new Exception("never showed " + message + ":\n" + play.Screen);
 	}
 
+	/// <summary>
+	/// Plays the stage to its end and goes on to the next one.
+	/// </summary>
+	static string ToNextStage(Play play, string stage) {
+		PlayUntil(play, "goes through");
+		play.Do("wait 5", "click NextStageBtn");
+		return play.WaitFor("SubTitle: " + stage);
+	}
+
 	static int Count(string screen, string text) => Regex.Matches(screen, Regex.Escape(text)).Count;
 
 	static List<FootballMatch> Round => ControlCenter.Instance.MyTournamentManager.CurMatches;
@@ -53,9 +62,7 @@ public class TournamentTests
 		Assert.True(ControlCenter.Instance.MyTournamentManager.CurMatch.IsTracking);
 		Assert.Equal(2, ControlCenter.Instance.MyTournamentManager.GroupRound);
 
-		PlayUntil(play, "goes through");
-		play.Do("wait 5", "click NextStageBtn");
-		screen = play.WaitFor("SubTitle: Round of 16");
+		screen = ToNextStage(play, "Round of 16");
 		Assert.Equal(8, Count(screen, "TeamAName"));
 		Assert.Equal("fra", Round[0].TeamA.Id);
 		Assert.Equal(16, Round.SelectMany(m => new[] { m.TeamA, m.TeamB }).Distinct().Count());
@@ -68,14 +75,12 @@ public class TournamentTests
 		play.Do("click world-cup-2014", "click copa-america-2016");
 		string screen = play.Screen;
 		Assert.DoesNotContain("StartBtn", screen);
-		Assert.Contains("TournamentState: Open", screen.Split("copa")[0] + screen.Substring(screen.IndexOf("Copa")));
+		Assert.Contains("TournamentName: Copa America 2016\nTournamentState: Open", screen);
 		play.WaitFor("Score: 50");
 		Assert.Contains("copa-america-2016", ProfileManager.Instance.CurProfile.UnlockedTournamentsIds);
 
 		play.ToSchedule("copa-america-2016", "bra");
-		PlayUntil(play, "goes through");
-		play.Do("wait 5", "click NextStageBtn");
-		screen = play.WaitFor("SubTitle: Quarter-finals");
+		screen = ToNextStage(play, "Quarter-finals");
 		Assert.Equal(4, Count(screen, "TeamAName"));
 	}
 
@@ -85,9 +90,7 @@ public class TournamentTests
 		play.WaitFor("world-cup-2014");
 		play.Do("click world-cup-2014");
 		play.ToSchedule("world-cup-2014", "bra");
-		PlayUntil(play, "goes through");
-		play.Do("wait 5", "click NextStageBtn");
-		play.WaitFor("SubTitle: Round of 16");
+		ToNextStage(play, "Round of 16");
 		Assert.Equal(8, Round.Count);
 		Assert.Equal("bra", Round[0].TeamA.Id);
 		var teams = Round.SelectMany(m => new[] { m.TeamA, m.TeamB }).ToList();
@@ -98,30 +101,53 @@ public class TournamentTests
 	public void WinnersArePairedInOrderUpToTheChampionThenTheAllStarMatch() {
 		Play play = Start();
 		play.ToSchedule();
-		PlayUntil(play, "goes through");
-		play.Do("wait 5", "click NextStageBtn");
-		play.WaitFor("SubTitle: Round of 16");
+		ToNextStage(play, "Round of 16");
 		List<FootballMatch> r16 = Round.ToList();
-		PlayUntil(play, "goes through");
-		play.Do("wait 5", "click NextStageBtn");
-		play.WaitFor("SubTitle: Quarter-finals");
+		ToNextStage(play, "Quarter-finals");
 		for (int i = 0; i < Round.Count; i++) {
 			Assert.Equal(Winner(r16[2 * i]), Round[i].TeamA);
 			Assert.Equal(Winner(r16[2 * i + 1]), Round[i].TeamB);
 		}
 
 		string screen = PlayUntil(play, "champion");
-		Assert.Contains("Cup: 1", play.WaitFor("Cup: 1"));
+		Assert.Contains("Cup: 1", screen);
+		var scores = ControlCenter.Instance.MyTournamentManager.HistoryMatches.Where(m => m.IsFinished)
+			.Select(m => Math.Max(m.ScoreA, m.ScoreB) + "-" + Math.Min(m.ScoreA, m.ScoreB));
+		Assert.Equal(Settings.Vars.SimulatedResult.Select(r => r[0] + "-" + r[1]).OrderBy(r => r), scores.Distinct().OrderBy(r => r));
 		Assert.NotEqual("Score: 0", Regex.Match(screen, "Score: \\d+").Value);
 		Assert.Contains("euro-2016", ProfileManager.Instance.CurProfile.AchievedTournamentsIds);
 		play.Do("wait 5", "key escape");
 		play.WaitFor("YesBtn");
+		int score = ProfileManager.Instance.CurProfile.Score;
 		play.Do("click YesBtn");
 		FootballMatch allStar = ControlCenter.Instance.MyTournamentManager.CurMatch;
 		screen = play.WaitFor("Locked: unlock for 300 points", 60);
 		Assert.True(allStar.TeamB.IsAllStar);
 		Assert.True(allStar.IsFinished);
+		Assert.True(ProfileManager.Instance.CurProfile.Score > score);
 		Assert.Contains("TournamentState: Cup won", screen);
+	}
+
+	[Fact]
+	public void ThirdLevelOnPointsWithTheSecondGoesThroughInItsPlace() {
+		Play play = Start(simulated: false, score: 150);
+		play.WaitFor("copa-america-2016");
+		play.Do("click copa-america-2016");
+		play.ToSchedule("copa-america-2016", "usa");
+		play.Do("click MatchBtn");
+		play.WaitFor("PauseBtn");
+		play.Do("click PauseBtn", "click QuitBtn", "click QuitBtn");
+		play.WaitFor("buttons: BackBtn", 60);
+		Settings.Local.IsMatchSimulated.Value = true;
+		PlayUntil(play, "goes through");
+		List<Team> table = ControlCenter.Instance.MyTournamentManager.MyGroup.Teams;
+		Assert.Equal(table[1].GroupPointCount, table[2].GroupPointCount);
+		Assert.Equal("usa", table[1].Id);
+
+		play.Do("wait 5", "click NextStageBtn");
+		play.WaitFor("SubTitle: Quarter-finals");
+		Assert.Equal("usa", Round[0].TeamA.Id);
+		Assert.Empty(PlayerLoop.Errors);
 	}
 
 	static Team Winner(FootballMatch m) => m.ScoreA > m.ScoreB ? m.TeamA : m.TeamB;

@@ -1,5 +1,4 @@
 using System.Collections;
-using UnityEngine;
 
 namespace ServiceManager{
 public class DataUtil {
@@ -9,10 +8,6 @@ public class DataUtil {
 	public static void StoreSettings(string rawSettings){
 		bool success = false;
 		Hashtable data = JSON.JsonDecode(rawSettings, ref success) as Hashtable;
-		if (!success || data == null){
-			Debug.Log("StoreSettings-err: not a JSON object");
-			return;
-		}
 
 		foreach(DataField field in BaseSettings.SettingsField){
 			if (data.ContainsKey(field.Key)){
