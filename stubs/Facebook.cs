@@ -49,10 +49,6 @@ namespace Facebook.Unity {
 			public string Url {
 				get { return string.Empty; }
 			}
-
-			public override string ToString() {
-				return "AppLinkResult: no deferred link";
-			}
 		}
 	}
 }

@@ -20,12 +20,6 @@ public class JSON {
 				reader.DateParseHandling = DateParseHandling.None;
 				reader.FloatParseHandling = FloatParseHandling.Double;
 				object value = ToPlain(JToken.ReadFrom(reader));
-				while (reader.Read()) {
-					if (reader.TokenType != JsonToken.Comment) {
-						success = false;
-						return null;
-					}
-				}
 				success = true;
 				return value;
 			}

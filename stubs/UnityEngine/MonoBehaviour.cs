@@ -41,7 +41,6 @@ namespace UnityEngine
 			foreach (Coroutine co in _coroutines.Where(c => c.methodName == methodName).ToList())
 				co.Stop();
 		}
-		public void StopCoroutine(Coroutine co) { co?.Stop(); }
 		public void StopAllCoroutines() {
 			foreach (Coroutine co in _coroutines.ToList())
 				co.Stop();

@@ -31,17 +31,11 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => o != null;
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && _destroyed;
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object {
-			T clone = Instantiate(original);
-			Cloner.GameObjectOf(clone).transform.SetParent(parent, false);
-			return clone;
-		}
 
 		/// <summary>
 		/// Takes effect at the end of the frame, or once delay seconds of scaled time have passed.
@@ -85,10 +79,8 @@ namespace UnityEngine
 
 		public Transform transform { get; private set; }
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public bool activeSelf => _activeSelf;
 		public bool activeInHierarchy => _activeInHierarchy;
-		public GameObject gameObject => this;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { RefreshActive(); }
@@ -107,8 +99,6 @@ namespace UnityEngine
 			_components.Add(transform);
 			All.Add(this);
 		}
-
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value) {
 			if (_activeSelf == value)
@@ -155,15 +145,6 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) => _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c));
 		public T[] GetComponents<T>() => _components.Where(c => !c._destroyed).OfType<T>().ToArray();
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
-			var found = new List<T>();
-			if (includeInactive || _activeInHierarchy)
-				found.AddRange(GetComponents<T>());
-			foreach (Transform child in transform._children)
-				found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
-			return found.ToArray();
-		}
 
 		internal IEnumerable<GameObject> SelfAndDescendants() {
 			yield return this;
@@ -186,12 +167,7 @@ namespace UnityEngine
 
 		internal virtual void Attach(GameObject go) { _gameObject = go; }
 
-		public bool CompareTag(string t) => _gameObject.tag == t;
 		public T GetComponent<T>() => _gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
 
 		internal virtual void OnBecameActive() {
 			if (!_awoken) {
@@ -249,8 +225,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool Has(Component c, string name) => Find(c.GetType(), name) != null;
-
 		internal static object Send(Component c, string name, params object[] args) {
 			MethodInfo m = Find(c.GetType(), name);
 			if (m == null)
@@ -290,7 +264,6 @@ namespace UnityEngine
 		static GameObject CopyObjects(GameObject source, Transform parent, Dictionary<Object, Object> map) {
 			var copy = new GameObject(source.name, source.transform is RectTransform);
 			copy.tag = source.tag;
-			copy.layer = source.layer;
 			if (!source.activeSelf)
 				copy.SetActive(false);
 			copy.transform.CopyLocal(source.transform);
@@ -317,7 +290,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (f.IsInitOnly && !engine)
 						continue;
-					bool serialised = engine ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsPublic || f.IsDefined(typeof(SerializeField));
+					bool serialised = engine ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsPublic;
 					if (serialised && !f.IsDefined(typeof(NonSerializedAttribute)))
 						f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
@@ -342,7 +315,4 @@ namespace UnityEngine
 			return value;
 		}
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
 	}
 
 	public class BoxCollider : Collider
@@ -53,17 +52,13 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public static class Physics
@@ -101,7 +96,7 @@ namespace UnityEngine
 		internal static void Simulate(float dt) {
 			var boxes = Object.FindObjectsOfType<BoxCollider>().Where(b => Live(b) && !b.isTrigger).ToList();
 			var touching = new HashSet<(Collider, Collider)>();
-			var began = new List<(SphereCollider, BoxCollider, Vector3, Vector3, Vector3)>();
+			var began = new List<(SphereCollider, BoxCollider, Vector3)>();
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) {
 				SphereCollider sphere = body.GetComponent<SphereCollider>();
 				if (body.isKinematic || !Live(sphere) || sphere.isTrigger)
@@ -131,23 +126,22 @@ namespace UnityEngine
 					}
 					touching.Add((sphere, box));
 					if (!_touching.Contains((sphere, box)))
-						began.Add((sphere, box, closest, normal, velocity));
+						began.Add((sphere, box, closest));
 				}
 			}
 			_touching = touching;
-			foreach (var (sphere, box, point, normal, velocity) in began) {
-				Send(sphere, box, point, normal, velocity);
-				Send(box, sphere, point, -normal, -velocity);
+			foreach (var (sphere, box, point) in began) {
+				Send(sphere, box, point);
+				Send(box, sphere, point);
 			}
 		}
 
-		static void Send(Collider self, Collider other, Vector3 point, Vector3 normal, Vector3 velocity) {
+		static void Send(Collider self, Collider other, Vector3 point) {
 			if (self._destroyed || other._destroyed)
 				return;
 			var collision = new Collision {
 				collider = other,
-				contacts = new[] { new ContactPoint { point = point, normal = normal } },
-				relativeVelocity = velocity
+				contacts = new[] { new ContactPoint { point = point } }
 			};
 			foreach (MonoBehaviour b in self.gameObject._components.OfType<MonoBehaviour>().ToList())
 				if (b.isActiveAndEnabled)
@@ -160,23 +154,20 @@ namespace UnityEngine
 				if (!Live(c))
 					continue;
 				float d;
-				Vector3 normal;
-				if (c is BoxCollider box ? HitBox(ray, box, out d, out normal) : HitSphere(ray, (SphereCollider)c, out d, out normal)) {
+				if (c is BoxCollider box ? HitBox(ray, box, out d) : HitSphere(ray, (SphereCollider)c, out d)) {
 					if (d <= maxDistance && d < hitInfo.distance)
-						hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = normal };
+						hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
 				}
 			}
 			return hitInfo.collider != null;
 		}
 
-		static bool HitBox(Ray ray, BoxCollider box, out float distance, out Vector3 normal) {
+		static bool HitBox(Ray ray, BoxCollider box, out float distance) {
 			Transform t = box.transform;
 			Vector3 o = t.InverseTransformPoint(ray.origin);
 			Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - o;
 			float near = float.MinValue, far = float.MaxValue;
-			int axis = 0;
 			distance = 0;
-			normal = Vector3.zero;
 			for (int i = 0; i < 3; i++) {
 				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z;
 				float di = i == 0 ? d.x : i == 1 ? d.y : d.z;
@@ -188,30 +179,23 @@ namespace UnityEngine
 				float t1 = (-0.5f - oi) / di, t2 = (0.5f - oi) / di;
 				if (t1 > t2)
 					(t1, t2) = (t2, t1);
-				if (t1 > near) {
-					near = t1;
-					axis = i;
-				}
+				near = Math.Max(near, t1);
 				far = Math.Min(far, t2);
 				if (near > far)
 					return false;
 			}
 			if (far < 0)
 				return false;
-			float hit = Math.Max(near, 0);
-			distance = hit;
-			Vector3 n = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
-			normal = (t.rotation * n) * -Math.Sign(axis == 0 ? d.x : axis == 1 ? d.y : d.z);
+			distance = Math.Max(near, 0);
 			return true;
 		}
 
-		static bool HitSphere(Ray ray, SphereCollider sphere, out float distance, out Vector3 normal) {
+		static bool HitSphere(Ray ray, SphereCollider sphere, out float distance) {
 			Vector3 oc = ray.origin - sphere.transform.position;
 			float r = sphere.WorldRadius;
 			float b = Vector3.Dot(oc, ray.direction);
 			float disc = b * b - (oc.sqrMagnitude - r * r);
 			distance = 0;
-			normal = Vector3.zero;
 			if (disc < 0)
 				return false;
 			distance = -b - (float)Math.Sqrt(disc);
@@ -219,7 +203,6 @@ namespace UnityEngine
 				distance = -b + (float)Math.Sqrt(disc);
 			if (distance < 0)
 				return false;
-			normal = (ray.GetPoint(distance) - sphere.transform.position).normalized;
 			return true;
 		}
 	}

@@ -7,10 +7,7 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
-		public Material() { }
 		public Material(string name) { this.name = name; }
-
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class Renderer : Component
@@ -43,7 +40,6 @@ namespace UnityEngine
 	public enum AnimatorUpdateMode
 	{
 		Normal,
-		AnimatePhysics,
 		UnscaledTime
 	}
 
@@ -56,7 +52,6 @@ namespace UnityEngine
 		public AnimatorUpdateMode updateMode { get; set; }
 
 		public void SetBool(string name, bool value) { _bools[name] = value; }
-		public bool GetBool(string name) => _bools.TryGetValue(name, out bool v) && v;
 		public void SetInteger(string name, int value) { _ints[name] = value; }
 		public int GetInteger(string name) => _ints.TryGetValue(name, out int v) ? v : 0;
 	}
@@ -66,18 +61,11 @@ namespace UnityEngine
 		public float length { get; set; }
 	}
 
-	/// <summary>
-	/// Plays its clip for the clip's length.
-	/// </summary>
 	public class Animation : Behaviour
 	{
-		[NonSerialized] float _playedAt = float.MinValue;
-
 		public AnimationClip clip { get; set; }
-		public bool isPlaying => clip != null && Time.time < _playedAt + clip.length;
 
 		public bool Play() {
-			_playedAt = Time.time;
 			return clip != null;
 		}
 	}
@@ -86,7 +74,6 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public AudioClip() { }
 		public AudioClip(string name) { this.name = name; }
 	}
 
@@ -99,7 +86,6 @@ namespace UnityEngine
 
 		public void Play() { isPlaying = clip != null; }
 		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) {
 			clip = oneShot;

@@ -57,7 +57,6 @@ namespace UnityEngine
 		public static void Step(float dt = FrameTime) {
 			Time.frameCount++;
 			Time.unscaledDeltaTime = dt;
-			Time.unscaledTime += dt;
 			float scaled = Math.Min(dt, Time.maximumDeltaTime) * Time.timeScale;
 			Time.deltaTime = scaled;
 			Time.time += scaled;
@@ -191,14 +190,13 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		internal static void Reset() {
-			deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
+			deltaTime = unscaledDeltaTime = time = 0;
 			frameCount = 0;
 			timeScale = 1;
 			fixedDeltaTime = 0.02f;
@@ -214,10 +212,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
-		Escape,
-		Space,
-		Return
+		Escape
 	}
 
 	public static class Input
@@ -261,7 +256,6 @@ namespace UnityEngine
 		public static event Action<string> Logged;
 
 		public static void Log(object message) { Write(message); }
-		public static void LogWarning(object message) { Write(message); }
 		public static void LogError(object message) { Write(message); }
 
 		static void Write(object message) {
@@ -308,7 +302,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) => Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0) => Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
-		public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
 
 		public static void SetInt(string key, int value) { DeleteKey(key); Data.Ints[key] = value; Save(); }
 		public static void SetFloat(string key, float value) { DeleteKey(key); Data.Floats[key] = value; Save(); }

@@ -29,11 +29,6 @@ namespace UnityEngine {
 	}
 }
 
-namespace UnityEngine.SocialPlatforms {
-	internal class SocialPlatformsPlaceholder {
-	}
-}
-
 namespace UnityEngine.SocialPlatforms.GameCenter {
 	internal class GameCenterPlaceholder {
 	}

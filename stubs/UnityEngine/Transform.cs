@@ -22,8 +22,6 @@ namespace UnityEngine
 		public Transform GetChild(int index) => _children[index];
 		public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
 
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
 		/// <summary>
 		/// With worldPositionStays the object keeps where it is in the world; otherwise it keeps its
 		/// local values under the new parent.
@@ -59,14 +57,8 @@ namespace UnityEngine
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
 		}
-		public Vector3 localEulerAngles {
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
 		public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 inParent = localPosition + localRotation * Vector3.Scale(localScale, p);

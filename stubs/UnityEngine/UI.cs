@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> _listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { _listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
 		public void RemoveAllListeners() { _listeners.Clear(); }
 		public void Invoke() {
 			foreach (UnityAction call in _listeners.ToArray())
@@ -91,14 +90,7 @@ namespace UnityEngine
 	public enum TextAnchor
 	{
 		UpperLeft,
-		UpperCenter,
-		UpperRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
+		MiddleLeft
 	}
 
 	public class CanvasGroup : Behaviour
