@@ -1,7 +1,6 @@
 // Stand-in for Unity's math types (Vector2, Vector3, Quaternion, Mathf, Random, Color, Rect, Ray,
 // RaycastHit, Bounds): plain value types with Unity's conventions (left-handed, y up, degrees).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -54,7 +53,6 @@ namespace UnityEngine
 
 		public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
 		public override int GetHashCode() => HashCode.Combine(x, y);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 	}
 
 	public struct Quaternion

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && _destroyed;
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
