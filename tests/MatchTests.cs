@@ -56,11 +56,18 @@ public class MatchTests
 		Assert.Contains("ResultText: Missed!", screen);
 
 		play.Shoot(1420, 700);
-		var hint = play.Where("hint", play.WaitFor("hint:"));
-		play.Do($"tap {hint.x} {hint.y}");
+		TapHint(play);
 		Assert.True(match.CurrentKeeper.MyBall == match.CurrentBall);
 		play.WaitFor("ResultText: Saved!");
 		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	/// <summary>
+	/// Sends the keeper after the ball by tapping the hint.
+	/// </summary>
+	static void TapHint(Play play) {
+		var hint = play.Where("hint", play.WaitFor("hint:"));
+		play.Do($"tap {hint.x} {hint.y}");
 	}
 
 	/// <summary>
@@ -70,8 +77,7 @@ public class MatchTests
 	static void Round(Play play, bool score) {
 		play.Shoot(score ? 640 : 1420, score ? 730 : 700);
 		play.WaitFor(score ? "ResultText: Goal!" : "ResultText: Missed!");
-		var hint = play.Where("hint", play.WaitFor("hint:"));
-		play.Do($"tap {hint.x} {hint.y}");
+		TapHint(play);
 		play.WaitFor("ResultText: Saved!");
 	}
 
@@ -103,8 +109,7 @@ public class MatchTests
 
 		play.Shoot(640, 730);
 		Assert.Contains("LeftKick1: O", play.WaitFor("ResultText: Goal!"));
-		var hint = play.Where("hint", play.WaitFor("hint:"));
-		play.Do($"tap {hint.x} {hint.y}");
+		TapHint(play);
 		screen = play.WaitFor("MatchBtn");
 		Assert.True(match.IsFinished);
 		Assert.Contains("Points: 3", screen);

@@ -47,6 +47,16 @@ public class TournamentTests
 		return play.WaitFor("SubTitle: " + stage);
 	}
 
+	/// <summary>
+	/// Starts the next match and leaves it from the pause menu, which loses it.
+	/// </summary>
+	static void LoseByQuitting(Play play) {
+		play.Do("click MatchBtn");
+		play.WaitFor("PauseBtn");
+		play.Do("click PauseBtn", "click QuitBtn", "click QuitBtn");
+		play.WaitFor("buttons: BackBtn", 60);
+	}
+
 	static int Count(string screen, string text) => Regex.Matches(screen, Regex.Escape(text)).Count;
 
 	static List<FootballMatch> Round => ControlCenter.Instance.MyTournamentManager.CurMatches;
@@ -134,18 +144,12 @@ public class TournamentTests
 		play.WaitFor("copa-america-2016");
 		play.Do("click copa-america-2016");
 		play.ToSchedule("copa-america-2016", "usa");
-		play.Do("click MatchBtn");
-		play.WaitFor("PauseBtn");
-		play.Do("click PauseBtn", "click QuitBtn", "click QuitBtn");
-		play.WaitFor("buttons: BackBtn", 60);
+		LoseByQuitting(play);
 		Settings.Local.IsMatchSimulated.Value = true;
-		PlayUntil(play, "goes through");
+		ToNextStage(play, "Quarter-finals");
 		List<Team> table = ControlCenter.Instance.MyTournamentManager.MyGroup.Teams;
 		Assert.Equal(table[1].GroupPointCount, table[2].GroupPointCount);
 		Assert.Equal("usa", table[1].Id);
-
-		play.Do("wait 5", "click NextStageBtn");
-		play.WaitFor("SubTitle: Quarter-finals");
 		Assert.Equal("usa", Round[0].TeamA.Id);
 		Assert.Empty(PlayerLoop.Errors);
 	}
@@ -156,12 +160,8 @@ public class TournamentTests
 	public void LosingTheGroupOffersRetryWithTheSameTeam() {
 		Play play = Start(simulated: false);
 		play.ToSchedule();
-		for (int i = 0; i < 3; i++) {
-			play.Do("click MatchBtn");
-			play.WaitFor("PauseBtn");
-			play.Do("click PauseBtn", "click QuitBtn", "click QuitBtn");
-			play.WaitFor("buttons: BackBtn", 60);
-		}
+		for (int i = 0; i < 3; i++)
+			LoseByQuitting(play);
 		string screen = play.WaitFor("RetryBtn");
 		Assert.DoesNotContain("MatchBtn", screen);
 		Assert.Contains("Points: 0", screen);
