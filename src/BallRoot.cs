@@ -122,7 +122,7 @@ public class BallRoot : MonoBehaviour
 							// A recorded post hit takes precedence over the zones. The zones are
 							// tested in this order, and the first match wins.
 							if (_poleArea != Area.None)
-								hitArea = Area.CornerLeft;
+								hitArea = _poleArea;
 							else if (Goal.Instance.TopArea.bounds.Contains(_posCur)) {
 								hitArea = Area.Top;
 							} else if (Goal.Instance.LeftArea.bounds.Contains(_posCur)) {

@@ -36,6 +36,7 @@ public class ControlAreaLoader : MonoBehaviour, IPointerDownHandler, IPointerUpH
     void Down(Vector3 pos) {
         _curPos = pos;
         _beginPos = _curPos;
+        _down = null;
         RaycastHit hit;
         Ray ray = CameraManager.Instance.MainCamera.ScreenPointToRay (pos);
         if (!Physics.Raycast (ray, out hit, 100))

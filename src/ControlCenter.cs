@@ -108,7 +108,7 @@ public class ControlCenter : MonoBehaviour
 
 	void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape) && _currentState != State.SMMatch)
 		{
 			BackToPreviousState();
 		}

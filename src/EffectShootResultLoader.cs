@@ -118,7 +118,7 @@ public class EffectShootResultLoader : MonoBehaviour {
 			"easetype", iTween.EaseType.linear
 			));
 		
-		while (!isACompleted && !isBCompleted) {
+		while (!isACompleted || !isBCompleted) {
 			yield return null;
 		}
 

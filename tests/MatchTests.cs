@@ -21,6 +21,12 @@ public class MatchTests
 		string screen = play.WaitFor("turn: shooter");
 		Assert.Contains("LeftTeamName: France", screen);
 		Assert.Contains("LeftKick1: -", screen);
+		var ball = play.Where("ball", screen);
+		// A tap on the ball, then a drag that starts off it, does not shoot.
+		for (int i = 0; i < 100 && play.Do($"tap {ball.x} {ball.y}").Length > 0; i++)
+			play.Do("wait 0.1");
+		play.Do("drag 100 700 700 765", "wait 3");
+		Assert.Contains("LeftKick1: -", play.Screen);
 
 		play.Shoot(640, 730);
 		play.WaitFor("ResultText: Goal!");

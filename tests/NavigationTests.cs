@@ -35,6 +35,14 @@ public class NavigationTests
 		screen = play.WaitFor("euro-2016");
 		Assert.DoesNotContain(" fra", screen);
 		Assert.DoesNotContain(ExitMessage, screen);
+
+		ToMatch(play);
+		play.Do("click CloseBtn");
+		play.WaitFor("turn: shooter");
+		play.Do("key escape", "wait 2");
+		screen = play.Screen;
+		Assert.Contains("turn: shooter", screen);
+		Assert.DoesNotContain(QuitTournament, screen);
 	}
 
 	[Fact]

@@ -105,6 +105,13 @@ public class ServicesTests
 		System.Threading.Thread.Sleep(2100);
 		logs = Logs(() => play.Do("foreground"));
 		Assert.Equal(new[] { "OnBackround counted", "IAdsManager.ShowOnStart: no ad ready" }, logs);
+
+		AdsManager.CancelShowAdOnStart = true;
+		try {
+			Assert.DoesNotContain("IAdsManager.ShowOnStart: no ad ready", Logs(() => play.Restart().Do("wait 4")));
+		} finally {
+			AdsManager.CancelShowAdOnStart = false;
+		}
 	}
 
 	[Fact]
@@ -192,10 +199,9 @@ public class ServicesTests
 	public void PushReachesTheAndroidHelper() {
 		const string call = "AndroidJavaClass.CallStatic: no Android runtime for com.parse.ParsePushUnityHelper.handleParsePushNotificationReceived";
 		var play = new Play();
-		int before = Logs(() => Parse.ParsePush.Deliver("{\"alert\":\"hi\"}")).Count(l => l == call);
-		Assert.True(before >= 1);
+		Assert.Single(Logs(() => Parse.ParsePush.Deliver("{\"alert\":\"hi\"}")), l => l == call);
 		play.Restart();
-		Assert.Equal(before + 1, Logs(() => Parse.ParsePush.Deliver("{}")).Count(l => l == call));
+		Assert.Single(Logs(() => Parse.ParsePush.Deliver("{}")), l => l == call);
 	}
 
 	[Fact]

@@ -56,8 +56,10 @@ public class AdsManager : MonoBehaviour {
 			}
 		}
 
-		// Runs whether or not the ad became ready.
-		IAdsManager.Instance.ShowOnStart(null, -1, -1);
+		// Runs whether or not the ad became ready, unless the launch ad was cancelled.
+		if (!CancelShowAdOnStart && IAdsManager.Instance != null){
+			IAdsManager.Instance.ShowOnStart(null, -1, -1);
+		}
 
 		yield return null;
 	}

@@ -5,12 +5,14 @@ namespace ServiceManager
 {
     public class PushBehaviour : MonoBehaviour
     {
+        System.EventHandler<ParsePushNotificationEventArgs> _pushHandler;
+
         void Awake()
         {
-            // The object survives scene loads. Each Awake adds another handler to the static
-            // event, so every extra instance forwards each push again.
+            // The object survives scene loads. Each Awake adds a handler to the static event, and
+            // OnDestroy removes it, so a destroyed instance forwards no push.
             DontDestroyOnLoad (gameObject);
-            ParsePush.ParsePushNotificationReceived += (object sender, ParsePushNotificationEventArgs args) => {
+            ParsePush.ParsePushNotificationReceived += _pushHandler = (object sender, ParsePushNotificationEventArgs args) => {
                 AndroidJavaClass notificationUnityHelper =
                 new AndroidJavaClass("com.parse.ParsePushUnityHelper");
                 AndroidJavaClass notificationPlayerActivity =
@@ -20,8 +22,15 @@ namespace ServiceManager
                 // The raw payload and the current Android activity go to the Java helper. This
                 // path needs the Android runtime.
                 notificationUnityHelper.CallStatic("handleParsePushNotificationReceived", notificationActivity, args.StringPayload);
-
+                notificationActivity.Dispose();
+                notificationPlayerActivity.Dispose();
+                notificationUnityHelper.Dispose();
             };
+        }
+
+        void OnDestroy()
+        {
+            ParsePush.ParsePushNotificationReceived -= _pushHandler;
         }
     }
 }

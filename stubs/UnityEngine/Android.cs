@@ -1,6 +1,9 @@
 // Stand-in for Unity's Android Java bridge: there is no Android runtime here, so each call is logged and does nothing.
 namespace UnityEngine {
-	public class AndroidJavaObject {
+	public class AndroidJavaObject : System.IDisposable {
+		// No Java reference is held, so there is nothing to release.
+		public void Dispose() {
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject {
