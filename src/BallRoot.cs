@@ -34,9 +34,9 @@ public class BallRoot : MonoBehaviour
 	private Vector3 _posPrev;
 	private bool _canCheckGoal;
 
-	private float _count1;
-	private float _count2;
-	private float _count3;
+	private float _outsideGoalTime;
+	private float _noProgressTime;
+	private float _wideTime;
 	private Area _poleArea;
 
 	public bool IsFake {
@@ -54,14 +54,14 @@ public class BallRoot : MonoBehaviour
 		}
 	}
 
-	public Transform _ballParent{ get; set; }
+	public Transform BallParent{ get; set; }
 
 	protected virtual void Awake(){
 		// These are global time settings. The 0.008 step gives 125 physics steps per second, and
 		// long frames are clamped to 0.2 s.
 		Time.maximumDeltaTime = 0.2f;
 		Time.fixedDeltaTime = 0.008f;
-		_ballParent = MyRigidbody.transform.parent;
+		BallParent = MyRigidbody.transform.parent;
 		_factorUp = factorUpConstant/Screen.height;
 	}
 
@@ -96,7 +96,7 @@ public class BallRoot : MonoBehaviour
 			// _isShot is set.
 			if (!_updateFlag) {
 				_updateFlag = true;
-				_count3 =  _count2 = _count1 = 0f;
+				_wideTime =  _noProgressTime = _outsideGoalTime = 0f;
 				_canCheckGoal = true;
 				_posCur = _posPrev=transform.position;
 				_poleArea  = Area.None;
@@ -115,7 +115,7 @@ public class BallRoot : MonoBehaviour
 				if (_posCur.x < Goal.Instance.RightPoint.position.x) {
 					if (_posCur.x > Goal.Instance.LeftPoint.position.x) {
 						if (_posCur.y < Goal.Instance.TopPoint.position.y && _posCur.y > 0f) {
-							_count1 = 0f;
+							_outsideGoalTime = 0f;
 							_canCheckGoal = false;
 
 							Area hitArea = Area.Normal;
@@ -143,15 +143,15 @@ public class BallRoot : MonoBehaviour
 			}
 			// If the ball stays past the line but outside the frame for over a second, it is
 			// reported as a miss.
-			_count1 += Time.deltaTime;
-			if (_count1 > 1) {
+			_outsideGoalTime += Time.deltaTime;
+			if (_outsideGoalTime > 1) {
 				_canCheckGoal = false;
 				StartCoroutine(IESendEventFinishShoot(IsFake,false,Area.None));
 			}
 
 		} else {
 			if (_posCur.z > _posPrev.z) {
-				_count2 = 0f;
+				_noProgressTime = 0f;
 
 				// The allowed sideways distance shrinks as the ball slows. Below sqrMagnitude 0.3
 				// it is 0, below 2 it is 4, otherwise 10.
@@ -164,19 +164,19 @@ public class BallRoot : MonoBehaviour
 
 				if (Mathf.Abs(_posCur.x) > limitPos) {
 					if (Mathf.Abs(_posCur.x) > Mathf.Abs(_posPrev.x) || MyRigidbody.velocity.sqrMagnitude < 0.3f) {
-						_count3 += Time.deltaTime;
-						if (_count3 > 1) {
+						_wideTime += Time.deltaTime;
+						if (_wideTime > 1) {
 							_canCheckGoal = false;
 							StartCoroutine(IESendEventFinishShoot(IsFake,false,Area.None));
 						}
 						return;
 					}
 				}
-				_count3 = 0;
+				_wideTime = 0;
 			} else {
 				// If the ball makes no forward progress for over a second, it is a miss.
-				_count2 += Time.deltaTime;
-				if (_count2 > 1) {
+				_noProgressTime += Time.deltaTime;
+				if (_noProgressTime > 1) {
 					_canCheckGoal = false;
 					StartCoroutine(IESendEventFinishShoot(IsFake,false,Area.None));
 				}

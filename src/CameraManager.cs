@@ -38,16 +38,16 @@ public class CameraManager : MonoBehaviour
 		// This changes iTween's global default ease, which applies to every later tween that sets
 		// none.
 		iTween.Defaults.easeType = iTween.EaseType.linear;
-		bool _isMoveCompleted = false;
-		bool _isRotateCompleted = false;
-		bool _isFOVCompleted = false;
+		bool isMoveCompleted = false;
+		bool isRotateCompleted = false;
+		bool isFOVCompleted = false;
 
 
 		iTween.MoveTo(MainCamera.gameObject,iTween.Hash("position",_frontPos,"time",_animationTime,
 			"oncomplete",
 			(System.Action<object>)(a=>
 				{
-					_isMoveCompleted = true;
+					isMoveCompleted = true;
 					return;
 				})));
 
@@ -55,7 +55,7 @@ public class CameraManager : MonoBehaviour
 			"oncomplete",
 			(System.Action<object>)(a=>
 				{
-					_isRotateCompleted = true;
+					isRotateCompleted = true;
 					return;
 				})));
 			
@@ -66,7 +66,7 @@ public class CameraManager : MonoBehaviour
 				"oncomplete",(System.Action<object>)(
 					a=>
 					{
-						_isFOVCompleted = true;
+						isFOVCompleted = true;
 						return;
 					}
 					)
@@ -74,9 +74,9 @@ public class CameraManager : MonoBehaviour
 
 		// The loop ends as soon as any one of the three tweens completes. All three share
 		// _animationTime.
-		while (!_isMoveCompleted &&
-		!_isRotateCompleted &&
-		!_isFOVCompleted) {
+		while (!isMoveCompleted &&
+		!isRotateCompleted &&
+		!isFOVCompleted) {
 			yield return null;
 		}
 
@@ -85,9 +85,9 @@ public class CameraManager : MonoBehaviour
 
 	public IEnumerator IEMoveMainCameraToDefaultPos(){
 		iTween.Defaults.easeType = iTween.EaseType.linear;
-		bool _isMoveCompleted = false;
-		bool _isRotateCompleted = false;
-		bool _isFOVCompleted = false;
+		bool isMoveCompleted = false;
+		bool isRotateCompleted = false;
+		bool isFOVCompleted = false;
 
 		iTween.MoveTo(MainCamera.gameObject,
 			iTween.Hash(
@@ -95,7 +95,7 @@ public class CameraManager : MonoBehaviour
 				"time",_animationTime,
 				"oncomplete",(System.Action<object>)(a=>
 				{
-					_isMoveCompleted = true;
+					isMoveCompleted = true;
 					return;
 				})));
 
@@ -104,7 +104,7 @@ public class CameraManager : MonoBehaviour
 			(System.Action<object>)(
 				a=>
 				{
-					_isRotateCompleted = true;
+					isRotateCompleted = true;
 					return;
 				})));
 
@@ -114,14 +114,14 @@ public class CameraManager : MonoBehaviour
 				"oncomplete",(System.Action<object>)(
 					a=>
 					{
-						_isFOVCompleted = true;
+						isFOVCompleted = true;
 						return;
 					}
 				)
 			));
-		while (!_isMoveCompleted &&
-			   !_isRotateCompleted &&
-			   !_isFOVCompleted) {
+		while (!isMoveCompleted &&
+			   !isRotateCompleted &&
+			   !isFOVCompleted) {
 			yield return null;
 		}
 

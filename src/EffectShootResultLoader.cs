@@ -60,8 +60,8 @@ public class EffectShootResultLoader : MonoBehaviour {
 			break;
 		}
 
-		bool isACompleted = false;
-		bool isBCompleted = false;
+		bool isImageCompleted = false;
+		bool isTextCompleted = false;
 
 		iTween.ValueTo(MyImage.gameObject, iTween.Hash(
 			"from", 0, "to", 1, "time", 1f,
@@ -69,7 +69,7 @@ public class EffectShootResultLoader : MonoBehaviour {
 			MyImageCG.alpha = (float) x;
 			}),
 			"oncomplete", (System.Action<object>)((a) => {
-			isACompleted = true;
+			isImageCompleted = true;
 			}),
 			"easetype", iTween.EaseType.linear
 			));
@@ -80,21 +80,21 @@ public class EffectShootResultLoader : MonoBehaviour {
 				_myTextRT.anchoredPosition = (Vector2) x;
 			}),
 			"oncomplete", (System.Action<object>)((a) => {
-				isBCompleted = true;
+				isTextCompleted = true;
 			}),
 			"easetype", iTween.EaseType.linear
 		));
 
 		// Bitwise and with negations: the wait ends as soon as either tween completes, so after
 		// 0.5 seconds the 1 second fade is cut short.
-		while (!isACompleted & !isBCompleted) {
+		while (!isImageCompleted & !isTextCompleted) {
 			yield return null;
 		}
 
 		// Flags are reset here because both tweens below reuse them.
 		yield return new WaitForSeconds(0.5f);
-		isACompleted = false;
-		isBCompleted = false;
+		isImageCompleted = false;
+		isTextCompleted = false;
 
 		iTween.ValueTo(MyText.gameObject, iTween.Hash(
 			"from", _myTextRT.anchoredPosition, "to", _dest, "time", 0.5f,
@@ -102,7 +102,7 @@ public class EffectShootResultLoader : MonoBehaviour {
 				_myTextRT.anchoredPosition = (Vector2) x;
 			}),
 			"oncomplete", (System.Action<object>)((a) => {
-				isBCompleted = true;
+				isTextCompleted = true;
 			}),
 			"easetype", iTween.EaseType.linear
 			));
@@ -113,12 +113,12 @@ public class EffectShootResultLoader : MonoBehaviour {
 				MyImageCG.alpha = (float) x;
 			}),
 			"oncomplete", (System.Action<object>)((a) => {
-				isACompleted = true;
+				isImageCompleted = true;
 			}),
 			"easetype", iTween.EaseType.linear
 			));
 		
-		while (!isACompleted || !isBCompleted) {
+		while (!isImageCompleted || !isTextCompleted) {
 			yield return null;
 		}
 

@@ -16,8 +16,8 @@ public class FacebookWrapper : MonoBehaviour {
 			if (_instance == null) {
 			    _instance = FindObjectOfType(typeof(FacebookWrapper)) as FacebookWrapper;
 				if (_instance == null) {
-					var s_instance = new GameObject();
-					_instance = s_instance.AddComponent<FacebookWrapper>();
+					var obj = new GameObject();
+					_instance = obj.AddComponent<FacebookWrapper>();
 					_instance.gameObject.name = _instance.GetType().Name;
 				}
 			}

@@ -83,9 +83,9 @@ public class KeeperTarget : MonoBehaviour {
 			}
 			else {
 				// Fallback keeps the ball's x and y but puts it on the goal plane's z.
-				Vector3 dirVec = Keeper.Instance.MyBall.transform.position;
-				dirVec.z = Mark.position.z;
-				transform.position = dirVec;
+				Vector3 ballPos = Keeper.Instance.MyBall.transform.position;
+				ballPos.z = Mark.position.z;
+				transform.position = ballPos;
 			}
 		}
 	}

@@ -82,9 +82,9 @@ public class ScheduleLoader : MonoBehaviour
 
     private IEnumerator SMRoundOf16()
     {
-        GameObject groupStageObj = Instantiate(PrefabPool.Instance.KnockoutR16Prefab);
-        groupStageObj.transform.SetParent(Content, false);
-        KnockoutR16Loader loader = groupStageObj.GetComponent<KnockoutR16Loader>();
+        GameObject stageObj = Instantiate(PrefabPool.Instance.KnockoutR16Prefab);
+        stageObj.transform.SetParent(Content, false);
+        KnockoutR16Loader loader = stageObj.GetComponent<KnockoutR16Loader>();
         loader.Init();
         yield return StartCoroutine(loader.IEMoveIn());
         while (_currentState.Equals(State.SMRoundOf16))
@@ -97,9 +97,9 @@ public class ScheduleLoader : MonoBehaviour
 
     private IEnumerator SMQuarterFinals()
     {
-        GameObject groupStageObj = Instantiate(PrefabPool.Instance.KnockoutQuarterFinalsPrefab);
-        groupStageObj.transform.SetParent(Content, false);
-        KnockoutQuarterFinalsLoader loader = groupStageObj.GetComponent<KnockoutQuarterFinalsLoader>();
+        GameObject stageObj = Instantiate(PrefabPool.Instance.KnockoutQuarterFinalsPrefab);
+        stageObj.transform.SetParent(Content, false);
+        KnockoutQuarterFinalsLoader loader = stageObj.GetComponent<KnockoutQuarterFinalsLoader>();
         loader.Init();
         yield return StartCoroutine(loader.IEMoveIn());
         while (_currentState.Equals(State.SMQuarterFinals))
@@ -112,9 +112,9 @@ public class ScheduleLoader : MonoBehaviour
 
     private IEnumerator SMSemiFinals()
     {
-        GameObject groupStageObj = Instantiate(PrefabPool.Instance.KnockoutSemiFinalsPrefab);
-        groupStageObj.transform.SetParent(Content, false);
-        KnockoutSemiFinalsLoader loader = groupStageObj.GetComponent<KnockoutSemiFinalsLoader>();
+        GameObject stageObj = Instantiate(PrefabPool.Instance.KnockoutSemiFinalsPrefab);
+        stageObj.transform.SetParent(Content, false);
+        KnockoutSemiFinalsLoader loader = stageObj.GetComponent<KnockoutSemiFinalsLoader>();
         loader.Init();
         yield return StartCoroutine(loader.IEMoveIn());
         while (_currentState.Equals(State.SMSemiFinals))
@@ -127,9 +127,9 @@ public class ScheduleLoader : MonoBehaviour
 
     private IEnumerator SMFinal()
     {
-        GameObject groupStageObj = Instantiate(PrefabPool.Instance.KnockoutFinalPrefab);
-        groupStageObj.transform.SetParent(Content, false);
-        KnockoutFinalLoader loader = groupStageObj.GetComponent<KnockoutFinalLoader>();
+        GameObject stageObj = Instantiate(PrefabPool.Instance.KnockoutFinalPrefab);
+        stageObj.transform.SetParent(Content, false);
+        KnockoutFinalLoader loader = stageObj.GetComponent<KnockoutFinalLoader>();
         loader.Init();
         yield return StartCoroutine(loader.IEMoveIn());
         while (_currentState.Equals(State.SMFinal))

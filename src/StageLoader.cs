@@ -67,9 +67,9 @@ public class StageLoader : MonoBehaviour
 
         for (int i = 0; i < ControlCenter.Instance.MyTournamentManager.CurMatches.Count; i++)
         {
-            GameObject knockoutInfoPrefab = Instantiate(PrefabPool.Instance.KnockoutMatchInfoPrefab);
-            knockoutInfoPrefab.transform.SetParent(parent.GetChild(i), false);
-            KnockoutMatchInfoLoader loader = knockoutInfoPrefab.GetComponent<KnockoutMatchInfoLoader>();
+            GameObject knockoutInfoObj = Instantiate(PrefabPool.Instance.KnockoutMatchInfoPrefab);
+            knockoutInfoObj.transform.SetParent(parent.GetChild(i), false);
+            KnockoutMatchInfoLoader loader = knockoutInfoObj.GetComponent<KnockoutMatchInfoLoader>();
             loader.MyMatch = ControlCenter.Instance.MyTournamentManager.CurMatches[i];
             loader.Init();
 

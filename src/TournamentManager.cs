@@ -549,7 +549,7 @@ public class TournamentManager : MonoBehaviour
     {
         List<Team> teams = new List<Team>();
 
-        teams = _tournamentTeams.Where(x => !_qualifiedTeams.Any(p2 => p2.Id == x.Id)).ToList();
+        teams = _tournamentTeams.Where(x => !_qualifiedTeams.Any(qualified => qualified.Id == x.Id)).ToList();
         teams.Remove(MyGroup.Teams.Last());
         int teamsToGet = MaximumTeamsForRoundOf16 - _qualifiedTeams.Count;
 

@@ -42,10 +42,10 @@ public class TournamentPnlLoader : MonoBehaviour {
 
         foreach (Tournament item in ControlCenter.Instance.MyTournamentManager.AllTournaments)
         {
-            GameObject groupObj = (GameObject)Instantiate(PrefabPool.Instance.TournamentItem);
-            groupObj.name = item.Name;
-            groupObj.transform.SetParent(Content, false);
-            TournamentItemLoader loader = groupObj.GetComponent<TournamentItemLoader>();
+            GameObject itemObj = (GameObject)Instantiate(PrefabPool.Instance.TournamentItem);
+            itemObj.name = item.Name;
+            itemObj.transform.SetParent(Content, false);
+            TournamentItemLoader loader = itemObj.GetComponent<TournamentItemLoader>();
             loader.MyTournament = item;
             loader.MyParentLoader = this;
             loader.Init();
