@@ -216,7 +216,6 @@ public class BallRoot : MonoBehaviour
 		// above the ball gives 7 upward.
 		hitPoint.y = 0;
 		hitPoint = MyRigidbody.transform.InverseTransformPoint(hitPoint);
-		hitPoint = hitPoint - Vector3.zero;
 
 		Vector3 hitNormal = hitPoint;
 		hitNormal.Normalize();

@@ -328,7 +328,7 @@ public class CanvasManager : MonoBehaviour {
 	/// </summary>
 	public void EnableTestPanel() {
 		WhiteMask.gameObject.SetActive(true);
-		GameObject testPanel= Instantiate(PrefabPool.Instance.TestPanel) as GameObject;
+		GameObject testPanel= Instantiate(PrefabPool.Instance.TestPanel);
 		testPanel.transform.SetParent(TestHolder, false);
 		_testPanelLoader = testPanel.GetComponent<TestPanelLoader>();
 		RectTransform rectTransform = testPanel.GetComponent<RectTransform>();

@@ -535,7 +535,7 @@ public class ControlCenter : MonoBehaviour
 
 		iTween.ValueTo(textComp.gameObject, iTween.Hash("from", from, "to", to, "time", time, "onupdate", new System.Action<object>(x =>
 		{
-			textComp.text = Mathf.RoundToInt((float)x).ToString() + "";
+			textComp.text = Mathf.RoundToInt((float)x).ToString();
 		}), "easetype", iTween.EaseType.linear));
 	}
 

@@ -6,7 +6,7 @@ public class EffectUtils {
 	/// Spawns the "+point" effect under the canvas root; the effect removes itself.
 	/// </summary>
 	public static GameObject LoadIncreasePointEffect(int point) {
-		GameObject effectIncreaseScore = MonoBehaviour.Instantiate(PrefabPool.Instance.EffectIncreaseScore) as GameObject;
+		GameObject effectIncreaseScore = MonoBehaviour.Instantiate(PrefabPool.Instance.EffectIncreaseScore);
 		effectIncreaseScore.transform.SetParent(CanvasManager.Instance.transform, false);
 		EffectIncreaseScoreLoader effectIncreaseScoreLoader = effectIncreaseScore.GetComponent<EffectIncreaseScoreLoader>();
 		effectIncreaseScoreLoader.Init(point);
@@ -19,7 +19,7 @@ public class EffectUtils {
 	/// Parented to the popup holder, so the holder stays visible while the banner exists.
 	/// </summary>
 	public static GameObject LoadEffectGoal(EffectShootResultLoader.TextType type) {
-		GameObject effectShootResult = MonoBehaviour.Instantiate(PrefabPool.Instance.EffectShootResult) as GameObject;
+		GameObject effectShootResult = MonoBehaviour.Instantiate(PrefabPool.Instance.EffectShootResult);
 		effectShootResult.transform.SetParent(CanvasManager.Instance.PopupHolder, false);
 		EffectShootResultLoader effectShootResultLoader = effectShootResult.GetComponent<EffectShootResultLoader>();
 		effectShootResultLoader.MyTextType = type;

@@ -70,7 +70,7 @@ public class KeeperTarget : MonoBehaviour {
 			transform.position = Vector3.zero;
 		}
 		else {
-			Vector3 point = Vector3.zero;
+			Vector3 point;
 			Vector3 dirVector = Keeper.Instance.MyBall.MyRigidbody.velocity.normalized;
 			// The goal plane passes through Mark with Mark.up as its normal; no hit means the
 			// flight runs parallel to it.

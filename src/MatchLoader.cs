@@ -195,8 +195,7 @@ public class MatchLoader : MonoBehaviour {
 		CurrentBall.ShootMode = BallRoot.Mode.Bot;
 		yield return new WaitForSeconds(1f);
 		AudioManager.Instance.PlaySound(AudioManager.Instance.WhistleClip, AudioPlayer.FadeType.None, 0.7f);
-		Vector3 hitPoint = Vector3.zero;
-		hitPoint = Utils.SpawnRandomPoint(Goal.Instance.AimArea);
+		Vector3 hitPoint = Utils.SpawnRandomPoint(Goal.Instance.AimArea);
 		GameObject hintObj = Instantiate(PrefabPool.Instance.Hint);
 		hintObj.name   = "Hint";
 		hintObj.transform.parent   = Goal.Instance.AimArea;

@@ -51,7 +51,7 @@ public class PopupUtils {
 	/// The holder is shown first, so the popup is active when Init starts its coroutines.
 	/// </summary>
 	private static GameObject InstantiatePopup(GameObject prefab) {
-		GameObject popup = MonoBehaviour.Instantiate(prefab) as GameObject;
+		GameObject popup = MonoBehaviour.Instantiate(prefab);
 		CanvasManager.Instance.PopupHolder.gameObject.SetActive(true);
 		popup.transform.SetParent(CanvasManager.Instance.PopupHolder, false);
 		return popup;

@@ -62,7 +62,7 @@ public class StageLoader : MonoBehaviour
                 Destroy(loader.gameObject);
             }
 
-            _loaders = _loaders = new List<KnockoutMatchInfoLoader>();
+            _loaders = new List<KnockoutMatchInfoLoader>();
         }
 
         for (int i = 0; i < ControlCenter.Instance.MyTournamentManager.CurMatches.Count; i++)

@@ -14,7 +14,7 @@ public class TeamsPnlLoader : MonoBehaviour {
     {
         foreach (Group item in ControlCenter.Instance.MyTournamentManager.GroupsOfTournament)
         {
-            GameObject groupObj = (GameObject)Instantiate(PrefabPool.Instance.SelectionGroup);
+            GameObject groupObj = Instantiate(PrefabPool.Instance.SelectionGroup);
             groupObj.name = item.Name;
             groupObj.transform.SetParent(Content, false);
             SelectionGroupLoader loader = groupObj.GetComponent<SelectionGroupLoader>();

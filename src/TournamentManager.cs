@@ -397,7 +397,7 @@ public class TournamentManager : MonoBehaviour
         {
             // A team on one win won its match this round, so halving the field; one team left
             // means the champion.
-            _qualifiedTeams = _qualifiedTeams.Where(x => x.WinCount == 1).Select(y => y).ToList();
+            _qualifiedTeams = _qualifiedTeams.Where(x => x.WinCount == 1).ToList();
             if (_qualifiedTeams.Contains(MyTeam))
             {
                 MyTeam.IsQualified = true;
@@ -547,9 +547,7 @@ public class TournamentManager : MonoBehaviour
     /// </summary>
     private List<Team> GetTiebreakers()
     {
-        List<Team> teams = new List<Team>();
-
-        teams = _tournamentTeams.Where(x => !_qualifiedTeams.Any(qualified => qualified.Id == x.Id)).ToList();
+        List<Team> teams = _tournamentTeams.Where(x => !_qualifiedTeams.Any(qualified => qualified.Id == x.Id)).ToList();
         teams.Remove(MyGroup.Teams.Last());
         int teamsToGet = MaximumTeamsForRoundOf16 - _qualifiedTeams.Count;
 

@@ -42,7 +42,7 @@ public class TournamentPnlLoader : MonoBehaviour {
 
         foreach (Tournament item in ControlCenter.Instance.MyTournamentManager.AllTournaments)
         {
-            GameObject itemObj = (GameObject)Instantiate(PrefabPool.Instance.TournamentItem);
+            GameObject itemObj = Instantiate(PrefabPool.Instance.TournamentItem);
             itemObj.name = item.Name;
             itemObj.transform.SetParent(Content, false);
             TournamentItemLoader loader = itemObj.GetComponent<TournamentItemLoader>();

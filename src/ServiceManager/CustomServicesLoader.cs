@@ -42,7 +42,7 @@ namespace ServiceManager
             bool firstLaunch = ExtendedPlayerPrefs.GetInt ("_key_default_settings_load", 0) == 1;
             // Runs only while the flag is 0; once it is 1, bundled defaults are never reapplied.
             if (!firstLaunch) {
-                string rawSettings = settingsAsset.text.ToString().ToString().Trim();
+                string rawSettings = settingsAsset.text.Trim();
                 Debug.Log ("LoadDefaultSettings-rawSettings:" + rawSettings);
                 DataUtil.StoreSettings (rawSettings);
                 // Set after storing, so if StoreSettings throws, defaults load again next launch.
