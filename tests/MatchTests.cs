@@ -55,8 +55,8 @@ public class MatchTests
 		for (int kick = 1; kick <= 3; kick++) {
 			play.Shoot(640, 730);
 			var mirrored = play.Where("hint", play.WaitFor("hint:"));
-			play.Do($"tap {1920 - mirrored.x} {mirrored.y}", "wait 0.5");
-			Assert.Equal(mirrored.x > 960, match.CurrentKeeper.transform.position.x < 0);
+			play.Do($"tap {Screen.width - mirrored.x} {mirrored.y}", "wait 0.5");
+			Assert.Equal(mirrored.x > Screen.width / 2, match.CurrentKeeper.transform.position.x < 0);
 			screen = play.WaitFor("ResultText:");
 		}
 		Assert.Contains("ResultText: Missed!", screen);
